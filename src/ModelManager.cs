@@ -64,7 +64,7 @@ namespace alvivia
             blindsModel = Game.Content.Load<Model>("models\\blinds");
             doorknobModel = Game.Content.Load<Model>("models\\doorknob");
             hanggliderModel = Game.Content.Load<Model>("models\\hangglider");
-            spaceShuttleModel = Game.Content.Load<Model>("models\\spaceShuttle");
+            spaceShuttleModel = Game.Content.Load<Model>("models\\spaceshuttle");
             tric3Model = Game.Content.Load<Model>("models\\tric3");
             spinosaur2Model = Game.Content.Load<Model>("models\\spinosaur2");
             stegosaurusModel = Game.Content.Load<Model>("models\\stegosaurus");

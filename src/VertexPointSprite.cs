@@ -24,10 +24,10 @@ namespace alvivia
         /// </summary>
         public static VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(  0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-            new VertexElement( 0, sizeof(float) * 3, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
-            new VertexElement( 0, sizeof(float) * 4, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.Color, 0),
-            new VertexElement( 0, sizeof(float) * 5, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.Color, 1)
+            new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+            new VertexElement(sizeof(float) * 3, VertexElementFormat.Single, VertexElementUsage.PointSize, 0),
+            new VertexElement(sizeof(float) * 4, VertexElementFormat.Single, VertexElementUsage.Color, 0),
+            new VertexElement(sizeof(float) * 5, VertexElementFormat.Single, VertexElementUsage.Color, 1)
         };
 
 
