@@ -27,11 +27,13 @@ namespace alvivia
         public Enemy(Model m, Matrix w, float s)
             : base(m, w, s)
         {
+            position = w.Translation;
         }
 
         public Enemy(String n, Model m, Matrix w, float s)
             : base(n, m, w, s)
         {
+            position = w.Translation;
         }
 
 

@@ -36,7 +36,7 @@ namespace alvivia.Tests
 
             // Two players: the title waits for another pad's Start.
             game.MenuPress(PlayerIndex.Three, Buttons.A);
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.START, game.currentGameState);
             Assert.False(game.controllerSelected);
             game.MenuPress(PlayerIndex.Three, Buttons.Start);
@@ -53,7 +53,7 @@ namespace alvivia.Tests
 
             // Both crafts fly and are followed by their own cameras.
             game.controller2.velVector = Vector3.Right;
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.NotEqual(game.controller2.startingPosition, game.controller2.playerPosition);
             Assert.Equal(System.Math.Sqrt(65), Vector3.Distance(game.controller2.playerPosition, game.camera2.position), 3);
         }
@@ -66,7 +66,7 @@ namespace alvivia.Tests
 
             game.ChangeGameState(Game1.GameState.PAUSE);
             Assert.Equal(Game1.MenuSelection.START, game.menuSelection);
-            game.RunOneFrame();
+            Play.Frame(game);
             game.MenuPress(game.PlayerOne, Buttons.A);
             Assert.Equal(Game1.GameState.PLAY, game.currentGameState);
 
@@ -87,7 +87,7 @@ namespace alvivia.Tests
             game.MenuPress(game.PlayerOne, Buttons.A);
             Assert.Equal(Game1.GameState.START, game.currentGameState);
             Assert.Equal(Game1.MenuSelection.SINGLEPLAYER, game.menuSelection);
-            game.RunOneFrame();
+            Play.Frame(game);
         }
 
         [Fact]
@@ -98,16 +98,16 @@ namespace alvivia.Tests
             Bullet shot = Play.List<Bullet>(game.modelManager, "shots")[0];
 
             game.modelManager.stopClock = true;
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.FREEZE, game.currentGameState);
-            game.RunOneFrame();
-            game.RunOneFrame();
+            Play.Frame(game);
+            Play.Frame(game);
             Assert.Equal(5100, shot.bornTime);
 
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.FREEZE, game.currentGameState);
             game.powerUpStartTime -= 5000;
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.PLAY, game.currentGameState);
         }
 
@@ -117,14 +117,14 @@ namespace alvivia.Tests
             Game1 game = Play.Start(false);
             game.controller1.playerPosition = new Vector3(0, 10, 0);
             Play.List<BasicModel>(game.modelManager, "models").Clear();
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.NEXTLEVEL, game.currentGameState);
             Assert.Equal(2, Game1.level);
 
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.NEXTLEVEL, game.currentGameState);
             game.nextLevelPauseTime -= 3000;
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.PLAY, game.currentGameState);
             Assert.Equal(game.controller1.startingPosition, game.controller1.playerPosition);
         }
@@ -134,14 +134,14 @@ namespace alvivia.Tests
         {
             Game1 game = Play.Start(false);
             game.controller1.playerDamage = 10;
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.PLAY, game.currentGameState);
 
             game.controller1.playerDamage = 10.5f;
-            game.RunOneFrame();
+            Play.Frame(game);
             Assert.Equal(Game1.GameState.GAMEOVER, game.currentGameState);
             Assert.Equal(Game1.MenuSelection.MAIN, game.menuSelection);
-            game.RunOneFrame();
+            Play.Frame(game);
 
             game.MenuPress(PlayerIndex.Two, Buttons.Start);
             Assert.Equal(Game1.GameState.GAMEOVER, game.currentGameState);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -20,6 +21,7 @@ namespace alvivia.Tests
         // down for the whole process, so the next game's sounds fail to load, and a game left to
         // the garbage collector crashes the process when it is finalized.
         static List<Game1> games = new List<Game1>();
+        static TimeSpan time;
 
         // A game on its title screen.
         public static Game1 Title()
@@ -27,7 +29,25 @@ namespace alvivia.Tests
             Game1 game = new Game1();
             games.Add(game);
             game.RunOneFrame();
+            time = TimeSpan.FromSeconds(1);
             return game;
+        }
+
+        // The game time of the last Frame, in milliseconds.
+        public static double Time
+        {
+            get { return time.TotalMilliseconds; }
+        }
+
+        // One 16 ms update and a draw of the game, as its loop runs them; the loop's own frames
+        // take as many updates as the real time between them asks for.
+        public static void Frame(Game1 game)
+        {
+            TimeSpan elapsed = TimeSpan.FromMilliseconds(16);
+            time += elapsed;
+            GameTime gameTime = new GameTime(time, elapsed);
+            typeof(Game).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { gameTime });
+            typeof(Game).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { gameTime });
         }
 
         public static Game1 Start(bool twoPlayer)
@@ -44,20 +64,52 @@ namespace alvivia.Tests
             {
                 game.MenuPress(PlayerIndex.One, Buttons.A);
             }
-            game.RunOneFrame();
+            Frame(game);
             return game;
         }
 
-        public static List<T> List<T>(object owner, string name)
+        public static T Field<T>(object owner, string name)
         {
             for (Type type = owner.GetType(); ; type = type.BaseType)
             {
                 FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
                 if (field != null)
                 {
-                    return (List<T>)field.GetValue(owner);
+                    return (T)field.GetValue(owner);
                 }
             }
+        }
+
+        public static List<T> List<T>(object owner, string name)
+        {
+            return Field<List<T>>(owner, name);
+        }
+
+        public static Model Model(Game1 game)
+        {
+            return game.Content.Load<Model>("models\\b");
+        }
+
+        // Empties the level of toys and puts these in, with one more far off so that shooting
+        // them does not clear the level.
+        public static void Toys(Game1 game, params BasicModel[] toys)
+        {
+            List<BasicModel> models = List<BasicModel>(game.modelManager, "models");
+            models.Clear();
+            models.Add(new Enemy(Model(game), Matrix.CreateTranslation(0, 100, 0), 1));
+            models.AddRange(toys);
+        }
+
+        // Fires the shooter's shot from just beside the toy, aimed at it, puts the craft back
+        // where it was and runs the frame in which the shot flies.
+        public static void Shoot(Game1 game, Controller shooter, BasicModel toy)
+        {
+            Vector3 at = shooter.playerPosition;
+            shooter.playerRotation = Quaternion.CreateFromAxisAngle(Vector3.Up, MathHelper.ToRadians(270));
+            shooter.playerPosition = toy.GetWorld().Translation - new Vector3(0.5f, 0, 0);
+            game.modelManager.AddBullet(Vector3.Zero, 0, shooter.playerIndex);
+            shooter.playerPosition = at;
+            Frame(game);
         }
     }
 }
