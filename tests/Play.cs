@@ -39,8 +39,8 @@ namespace alvivia.Tests
             get { return time.TotalMilliseconds; }
         }
 
-        // One 16 ms update and a draw of the game, as its loop runs them; the loop's own frames
-        // take as many updates as the real time between them asks for.
+        // One 16 ms update and a draw of the game, presented, as its loop runs them; the loop's
+        // own frames take as many updates as the real time between them asks for.
         public static void Frame(Game1 game)
         {
             TimeSpan elapsed = TimeSpan.FromMilliseconds(16);
@@ -48,6 +48,7 @@ namespace alvivia.Tests
             GameTime gameTime = new GameTime(time, elapsed);
             typeof(Game).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { gameTime });
             typeof(Game).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { gameTime });
+            game.GraphicsDevice.Present();
         }
 
         public static Game1 Start(bool twoPlayer)
