@@ -95,6 +95,22 @@ namespace alvivia.Tests
         }
 
         [Fact]
+        public void AKillSometimesDropsOneOfTheFivePowerUps()
+        {
+            Game1 game = Play.Start(false);
+            List<PowerUp> powerUps = Play.List<PowerUp>(game.modelManager, "powerUps");
+            for (int i = 0; i < 200; i++)
+            {
+                game.modelManager.DropPowerUp(Matrix.CreateTranslation(5, 15, 0), Play.Time);
+            }
+            // At level 1, five in eleven kills drop one.
+            Assert.InRange(powerUps.Count, 50, 130);
+            string[] kinds = { "speed", "health", "guns", "shield", "hourglass" };
+            Assert.All(powerUps, powerUp => Assert.Contains(powerUp.name, kinds));
+            Assert.Equal(kinds.Length, powerUps.Select(powerUp => powerUp.name).Distinct().Count());
+        }
+
+        [Fact]
         public void NoMoreThanThirtyShotsFlyAndEachExpiresAfterItsLifeSpan()
         {
             Game1 game = Play.Start(false);
