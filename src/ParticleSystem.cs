@@ -17,6 +17,8 @@ namespace alvivia
         ContentManager content;
         BasicEffect effect;
         BlendState blendState;
+        // Six corners for each particle that can live, filled anew on every draw.
+        VertexPositionColorTexture[] vertices;
         List<ParticleVertex> particles = new List<ParticleVertex>();
         Random random = new Random();
         // Seconds since the system started; each particle's Time is its birth on this clock.
@@ -48,6 +50,7 @@ namespace alvivia
             blendState = new BlendState();
             blendState.ColorSourceBlend = blendState.AlphaSourceBlend = settings.SourceBlend;
             blendState.ColorDestinationBlend = blendState.AlphaDestinationBlend = settings.DestinationBlend;
+            vertices = new VertexPositionColorTexture[settings.MaxParticles * 6];
             base.LoadContent();
         }
 
@@ -127,7 +130,6 @@ namespace alvivia
                 return;
             }
             Matrix cameraWorld = Matrix.Invert(view);
-            VertexPositionColorTexture[] vertices = new VertexPositionColorTexture[particles.Count * 6];
             for (int i = 0; i < particles.Count; i++)
             {
                 Vector3 position;
