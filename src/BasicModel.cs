@@ -124,7 +124,7 @@ namespace alvivia
                     effect.EnableDefaultLighting();
                     effect.Projection = camera.projectionMatrix;
                     effect.View = camera.viewMatrix;
-                    effect.World = GetWorld();
+                    effect.World = transforms[mesh.ParentBone.Index] * GetWorld();
                 }
                 mesh.Draw();
             }

@@ -63,7 +63,7 @@ namespace alvivia
                     effect.SpecularPower = 100f;
                     effect.Projection = camera.projectionMatrix;
                     effect.View = camera.viewMatrix;
-                    effect.World = GetWorld();
+                    effect.World = transforms[mesh.ParentBone.Index] * GetWorld();
                 }
                 mesh.Draw();
             }

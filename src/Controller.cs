@@ -274,7 +274,11 @@ namespace alvivia
         }
         public void Update(GameTime gameTime)
         {
-            ProcessKeyboard(gameTime);
+            // The one keyboard steers player one alone.
+            if (playerIndex == game.PlayerOne)
+            {
+                ProcessKeyboard(gameTime);
+            }
             
             if (game.controllerSelected)
             {

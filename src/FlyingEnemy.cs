@@ -162,8 +162,8 @@ namespace alvivia
         public override void Draw(Camera camera)
         {
             Matrix[] transforms = new Matrix[model.Bones.Count];
-            // Bone transforms are copied fresh on every draw, so changes to the model's bones show
-            // up without extra bookkeeping.
+            // Bone transforms are copied fresh on every draw and put each mesh in its place on the
+            // model, so changes to the model's bones show up without extra bookkeeping.
             model.CopyAbsoluteBoneTransformsTo(transforms);
             foreach (ModelMesh mesh in model.Meshes)
             {
@@ -172,7 +172,7 @@ namespace alvivia
                     effect.EnableDefaultLighting();
                     effect.Projection = camera.projectionMatrix;
                     effect.View = camera.viewMatrix;
-                    effect.World = world;
+                    effect.World = transforms[mesh.ParentBone.Index] * world;
                 }
 
                 mesh.Draw();

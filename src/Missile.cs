@@ -161,7 +161,7 @@ namespace alvivia
                    
                     be.Projection = camera.projectionMatrix; // viewing volume (camera lense)
                     be.View = camera.viewMatrix;             // where camera is and points
-                    be.World = world;                        // where current model mesh is in 3D space
+                    be.World = transforms[mesh.ParentBone.Index] * world; // where current model mesh is in 3D space
                 }
                 mesh.Draw();
             }

@@ -113,19 +113,16 @@ namespace alvivia
                     Double distance = Vector3.DistanceSquared(translationT, massEnemy.position);
                     if (distance < 10 || massEnemy.flagged) {
                         massPos = translationT-massEnemy.position;
-                        // Dividing by half the squared distance makes close neighbours dominate.
-                        // For example, an offset of (2,0,0) gives a squared distance of 4, which
-                        // adds (1,0,0).
-                        gravityVector += massPos / ((float)distance/2);
-                        // The running total is negated every time this branch runs, so its sign
-                        // depends on how many close models came before it in the list.
-                        gravityVector = (-1)*gravityVector;
+                        // Close models push the mass away instead of pulling it. Dividing by half
+                        // the squared distance makes close neighbours dominate. For example, an
+                        // offset of (2,0,0) gives a squared distance of 4, which adds (-1,0,0).
+                        gravityVector += (-1) * massPos / ((float)distance/2);
                         massPos.Normalize();
                         models[i].flagged = true;
                         Vector3 velocityTemp;
                         velocityTemp = new Vector3();
-                        velocityTemp.Equals(models[i].velocityVector);
-                        massEnemy.velocityVector.Equals(velocityTemp);
+                        velocityTemp = models[i].velocityVector;
+                        massEnemy.velocityVector = velocityTemp;
                         
                         // Clears the flag after the first close or flagged match, so later models
                         // in the same pass are judged only by distance.
@@ -528,14 +525,14 @@ namespace alvivia
                                     // The power-up roll uses the model's position before it is
                                     // removed.
                                     DropPowerUp(models[j].GetWorld(), gameTime.TotalGameTime.TotalMilliseconds);
-                                    // Named models trigger their effect and do not remove a
-                                    // tether. Unnamed models remove the tether at the same index,
-                                    // which keeps the two lists aligned only while the order of
-                                    // named and unnamed models matches.
+                                    // Named models trigger their effect. Each tethered model sits
+                                    // at its tether's index, ahead of the untethered ones, so
+                                    // removing the tether at the same index keeps the lists aligned.
                                     if (models[j].name != "")
                                     {
                                         ApplyPowerUp(models[j].name, gameTime, models[j].GetWorld());
                                         models.RemoveAt(j);
+                                        if (tethers.Count > j) { tethers.RemoveAt(j); }
                                         if (j > 0) { j--; }
                                     }
                                     else

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace alvivia.Tests
@@ -57,6 +58,17 @@ namespace alvivia.Tests
             missile.Update();
             Assert.True(missile.exploding);
             Assert.Equal(26, missile.position.X);
+        }
+
+        [Fact]
+        public void AnEnemyCraftIsDrawnWhereItsModelsBonesPutIt()
+        {
+            Game1 game = Play.Start(false);
+            Model model = Play.Model(game);
+            model.Root.Transform = Matrix.CreateTranslation(0, 1, 0);
+            FlyingEnemy enemy = new FlyingEnemy(model, Matrix.CreateTranslation(5, 15, 0), 1, game);
+            enemy.Draw(game.camera);
+            Assert.Equal(Matrix.CreateTranslation(5, 16, 0), ((BasicEffect)model.Meshes[0].Effects[0]).World);
         }
 
         [Fact]

@@ -50,10 +50,11 @@ namespace alvivia.Tests
             // A far mass adds twice its direction over the squared distance.
             models.Add(new MassEnemy(Play.Model(game), Matrix.CreateTranslation(10, 0, 0), 1, game));
             Assert.Equal(new Vector3(0.02f, 0, 0), game.modelManager.EnforceGravity(mass));
-            // A near one (under about 3.16 away) adds its offset over half the squared distance,
-            // and the running total is turned round.
+            // Near ones (under about 3.16 away) push it back by their offset over half the squared
+            // distance, each on its own.
             models.Add(new MassEnemy(Play.Model(game), Matrix.CreateTranslation(0, 2, 0), 1, game));
-            Assert.Equal(new Vector3(-0.02f, -1, 0), game.modelManager.EnforceGravity(mass));
+            models.Add(new MassEnemy(Play.Model(game), Matrix.CreateTranslation(0, 0, 2), 1, game));
+            Assert.Equal(new Vector3(0.02f, -1, -1), game.modelManager.EnforceGravity(mass));
 
             // Beyond radius 15 a mass is drawn 0.5% of the way back to the middle; its speed is
             // held to 0.8.

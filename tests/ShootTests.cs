@@ -95,6 +95,26 @@ namespace alvivia.Tests
         }
 
         [Fact]
+        public void AShotToyTakesItsOwnTetherWithIt()
+        {
+            Game1 game = Play.Start(false);
+            List<BasicModel> models = Play.List<BasicModel>(game.modelManager, "models");
+            List<BasicModel> tethers = Play.List<BasicModel>(game.modelManager, "tethers");
+            Enemy earth = Toy(game, "earth", new Vector3(5, 15, 0));
+            Enemy plane = Toy(game, "", new Vector3(5, -15, 0));
+            models.Clear();
+            models.AddRange(new BasicModel[] { earth, plane, Toy(game, "", new Vector3(0, 100, 0)) });
+            tethers.Clear();
+            tethers.Add(new BasicModel(Play.Model(game), earth.world, 1));
+            tethers.Add(new BasicModel(Play.Model(game), plane.world, 1));
+
+            Play.Shoot(game, game.controller1, earth);
+            Assert.Equal(plane.world, Assert.Single(tethers).world);
+            Play.Shoot(game, game.controller1, plane);
+            Assert.Empty(tethers);
+        }
+
+        [Fact]
         public void AKillSometimesDropsOneOfTheFivePowerUps()
         {
             Game1 game = Play.Start(false);
