@@ -119,10 +119,7 @@ namespace alvivia
                         gravityVector += (-1) * massPos / ((float)distance/2);
                         massPos.Normalize();
                         models[i].flagged = true;
-                        Vector3 velocityTemp;
-                        velocityTemp = new Vector3();
-                        velocityTemp = models[i].velocityVector;
-                        massEnemy.velocityVector = velocityTemp;
+                        massEnemy.velocityVector = models[i].velocityVector;
                         
                         // Clears the flag after the first close or flagged match, so later models
                         // in the same pass are judged only by distance.
@@ -185,7 +182,7 @@ namespace alvivia
             // one. For example, if the last bullet was born at 5000, the next can fire after 5300.
             if (game.enemyBulletQued && currentTime > game.enemyBulletBornTime + 300) {
                 game.enemyBulletQued = false;
-                game.modelManager.AddBullet(currentTime, Matrix.CreateTranslation(game.enemyBulletOrigin), game.enemyBulletDirection);
+                AddBullet(currentTime, Matrix.CreateTranslation(game.enemyBulletOrigin), game.enemyBulletDirection);
                 game.enemyBulletBornTime = currentTime;
             }
             if (game.currentGameState == Game1.GameState.PLAY) { 
@@ -211,7 +208,7 @@ namespace alvivia
                             game.explosionParticles.AddParticle(game.controller1.playerPosition, new Vector3(0, 0, 0));
                             game.explosionParticles.AddParticle(game.controller1.playerPosition, new Vector3(0, 0, 0));
                             game.explosionParticles.AddParticle(game.controller1.playerPosition, new Vector3(0, 0, 0));
-                            ((Game1)Game).PlayCue("Explosions");
+                            game.PlayCue("Explosions");
                             game.Rumble(game.PlayerOne);
                             if (game.model1.shielded)
                             {
@@ -244,7 +241,7 @@ namespace alvivia
                             game.explosionParticles.AddParticle(game.controller2.playerPosition, new Vector3(0, 0, 0));
                             game.explosionParticles.AddParticle(game.controller2.playerPosition, new Vector3(0, 0, 0));
                             game.explosionParticles.AddParticle(game.controller2.playerPosition, new Vector3(0, 0, 0));
-                            ((Game1)Game).PlayCue("Explosions");
+                            game.PlayCue("Explosions");
                             game.Rumble(game.PlayerTwo);
                             if (game.model2.shielded)
                             {
@@ -286,7 +283,7 @@ namespace alvivia
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
-                    ((Game1)Game).PlayCue("Explosions");
+                    game.PlayCue("Explosions");
                     missiles.RemoveAt(i);
                     i--;
                     // Leaves the loop after the first removal, so at most one missile is removed
@@ -300,7 +297,7 @@ namespace alvivia
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
-                    ((Game1)Game).PlayCue("Explosions");
+                    game.PlayCue("Explosions");
                     game.Rumble(game.PlayerOne);
                     missiles.RemoveAt(i);
                     if (game.model1.shielded)
@@ -321,7 +318,7 @@ namespace alvivia
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
-                    ((Game1)Game).PlayCue("Explosions");
+                    game.PlayCue("Explosions");
                     game.Rumble(game.PlayerTwo);
                     missiles.RemoveAt(i);
                     if (game.model2.shielded)
@@ -354,7 +351,7 @@ namespace alvivia
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
-                    ((Game1)Game).PlayCue("Explosions");
+                    game.PlayCue("Explosions");
                     asteroids.RemoveAt(i);
                     i--;
                     break;
@@ -366,7 +363,7 @@ namespace alvivia
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
-                    ((Game1)Game).PlayCue("Explosions");
+                    game.PlayCue("Explosions");
                     game.Rumble(game.PlayerOne);
                     asteroids.RemoveAt(i);
                     if (game.model1.shielded)
@@ -387,7 +384,7 @@ namespace alvivia
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
                     game.explosionParticles.AddParticle(worldPos, new Vector3(0, 0, 0));
-                    ((Game1)Game).PlayCue("Explosions");
+                    game.PlayCue("Explosions");
                     game.Rumble(game.PlayerTwo);
                     asteroids.RemoveAt(i);
                     if (game.model2.shielded)
@@ -476,7 +473,7 @@ namespace alvivia
                                 shots.RemoveAt(i);
                                 i--;
                             }
-                            ((Game1)Game).PlayCue("Explosions");
+                            game.PlayCue("Explosions");
 
                             break;
                         }
@@ -546,7 +543,7 @@ namespace alvivia
                                         shots.RemoveAt(i);
                                         if (i > 0) { i--; }
                                     }
-                                    ((Game1)Game).PlayCue("Explosions");
+                                    game.PlayCue("Explosions");
 
                                     break;
                                 }
@@ -574,7 +571,7 @@ namespace alvivia
                                         {
                                             game.controller1.playerDamage += 1;
                                         }
-                                        ((Game1)Game).PlayCue("Explosions");
+                                        game.PlayCue("Explosions");
                                         game.Rumble(game.PlayerOne);
                                         
                                         game.explosionParticles.AddParticle(game.controller1.playerPosition, new Vector3(0, 0, 0));
@@ -606,7 +603,7 @@ namespace alvivia
                                         {
                                             game.controller2.playerDamage += 1;
                                         }
-                                        ((Game1)Game).PlayCue("Explosions");
+                                        game.PlayCue("Explosions");
                                         game.Rumble(game.PlayerTwo);
                                         game.explosionParticles.AddParticle(game.controller2.playerPosition, new Vector3(0, 0, 0));
 
@@ -935,7 +932,7 @@ namespace alvivia
                 // freeze ends.
                 game.ChangeGameState(Game1.GameState.FREEZE);
                 game.powerUpStartTime = gameTime.TotalGameTime.TotalMilliseconds;
-                ((Game1)Game).PlayCue("clock");
+                game.PlayCue("clock");
             }
             else if (powerUp == "trashcan")
             {
