@@ -82,20 +82,20 @@ namespace alvivia
         public bool CollidesWith(Matrix m2, float distance)
         {
             Quaternion rotationQuaternion;
-            Vector3 translationVector, vec1, vec2;
+            Vector3 scaleVector, vec1, vec2;
 
             // Decompose writes scale, rotation, translation in that order, so vec1 and vec2 end up
             // as the two positions; the other outputs are overwritten and ignored.
-            GetWorld().Decompose(out translationVector, out rotationQuaternion, out vec1);
-            m2.Decompose(out translationVector, out rotationQuaternion, out vec2);
+            GetWorld().Decompose(out scaleVector, out rotationQuaternion, out vec1);
+            m2.Decompose(out scaleVector, out rotationQuaternion, out vec2);
 
             Vector3 vec3 = vec1 - vec2;
 
-            float eof = vec3.Length();
+            float separation = vec3.Length();
 
             // Inclusive centre-distance test: origins at (0,0,0) and (3,4,0) are 5 apart and
             // collide when distance is 5.
-            if (eof <= distance)
+            if (separation <= distance)
             {
                 return true;
             }

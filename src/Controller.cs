@@ -119,30 +119,30 @@ namespace alvivia
         {
             // Outside the room the space wraps: crossing plus or minus 300 on any axis teleports
             // the craft to the opposite face.
-            float a = 300;
-            if (playerPosition.X < -a)
+            float edge = 300;
+            if (playerPosition.X < -edge)
             {
-                playerPosition = new Vector3(a, playerPosition.Y, playerPosition.Z);
+                playerPosition = new Vector3(edge, playerPosition.Y, playerPosition.Z);
             }
-            if (playerPosition.X > a)
+            if (playerPosition.X > edge)
             {
-                playerPosition = new Vector3(-a, playerPosition.Y, playerPosition.Z);
+                playerPosition = new Vector3(-edge, playerPosition.Y, playerPosition.Z);
             }
-            if (playerPosition.Y < -a)
+            if (playerPosition.Y < -edge)
             {
-                playerPosition = new Vector3(playerPosition.X, a, playerPosition.Z);
+                playerPosition = new Vector3(playerPosition.X, edge, playerPosition.Z);
             }
-            if (playerPosition.Y > a)
+            if (playerPosition.Y > edge)
             {
-                playerPosition = new Vector3(playerPosition.X, -a, playerPosition.Z);
+                playerPosition = new Vector3(playerPosition.X, -edge, playerPosition.Z);
             }
-            if (playerPosition.Z < -a)
+            if (playerPosition.Z < -edge)
             {
-                playerPosition = new Vector3(playerPosition.X, playerPosition.Y, a);
+                playerPosition = new Vector3(playerPosition.X, playerPosition.Y, edge);
             }
-            if (playerPosition.Z > a)
+            if (playerPosition.Z > edge)
             {
-                playerPosition = new Vector3(playerPosition.X, playerPosition.Y, -a);
+                playerPosition = new Vector3(playerPosition.X, playerPosition.Y, -edge);
             }
 
         }
@@ -345,7 +345,7 @@ namespace alvivia
             Quaternion deltaRotation;
              
             deltaRotation = Quaternion.CreateFromAxisAngle(new Vector3(0, 0, -1), xmovement) *
-              Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), ymovement);;
+              Quaternion.CreateFromAxisAngle(new Vector3(1, 0, 0), ymovement);
            
 
             playerRotation *= deltaRotation;

@@ -32,7 +32,7 @@ namespace alvivia
             this.game = game;
             // In two-player games each missile has a 50% chance to target player 2; otherwise it
             // always targets player 1.
-            if (random.NextDouble() < 0.50 && game.twoPlayer == true)
+            if (random.NextDouble() < 0.50 && game.twoPlayer)
             {
                 target = game.controller2;
             }
@@ -59,10 +59,10 @@ namespace alvivia
 
             // Forward is -Z, so yawing by the angle of diff, which points away from the target,
             // turns forward toward the target.
-            float az = (float)Math.Atan2(diff.X, diff.Z); 
-            float ax = (float)Math.Atan2(-diff.Y, Math.Sqrt(diff.X * diff.X + diff.Z * diff.Z));
+            float yawToTarget = (float)Math.Atan2(diff.X, diff.Z); 
+            float pitchToTarget = (float)Math.Atan2(-diff.Y, Math.Sqrt(diff.X * diff.X + diff.Z * diff.Z));
 
-            Quaternion targetDirection = Quaternion.CreateFromYawPitchRoll(az, ax, 0);
+            Quaternion targetDirection = Quaternion.CreateFromYawPitchRoll(yawToTarget, pitchToTarget, 0);
 
             // Next(-100, 100) returns -100..99, so each nudge is between -0.001 and 0.00099
             // radians.
