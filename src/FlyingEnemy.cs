@@ -10,7 +10,7 @@ namespace alvivia
     /// </summary>
     class FlyingEnemy : BasicModel
     {
-        static System.Random random = new System.Random();
+        static Random random = new Random();
         Vector3 velVector;
         Vector3 ScaleVector3;
         Game1 game;

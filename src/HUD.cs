@@ -59,7 +59,6 @@ namespace alvivia
             GraphicsDevice.Viewport = game.defaultViewPort; 
             spriteBatch.Begin();
 
-            Vector2 fontOrigin = spriteFont.MeasureString(textToDraw);
             // Nothing is drawn until a controller has been selected.
             if (game.controllerSelected)
             {

@@ -64,7 +64,6 @@ namespace alvivia
             // set earlier.
             game.GraphicsDevice.Viewport = game.defaultViewPort;
             spriteBatch.Begin();
-            Vector2 vec = spriteFont.MeasureString(textToDraw);
             // Left edge fixed at x = 500; lines sit at mid-height minus 100, at mid-height and
             // plus 60, e.g. 260, 360, 420 in a 720-pixel window.
             spriteBatch.DrawString(spriteFont, textToDraw, new Vector2(500, (Game.Window.ClientBounds.Height / 2) - 100), Color.Gold);

@@ -38,7 +38,6 @@ namespace alvivia
             velocityVector.Normalize();
             // Normalizing first gives every mass made here the same starting speed of 0.1.
             velocityVector *= .1f;
-            accelVector = new Vector3(0, 0, 0);
             flagged = false;
             // Spin per update is below 0.02 radians on each axis.
             dRotX = (float)random.NextDouble()/50;
@@ -69,8 +68,7 @@ namespace alvivia
 
             position += velocityVector;
 
-            Vector3 toCenter = new Vector3();
-            toCenter = (-position); 
+            Vector3 toCenter = -position;
             // Beyond radius 15, the mass moves 0.5% of the way to the origin each update; at
             // distance 20 that is 0.1.
             if (position.Length() > 15f)

@@ -87,7 +87,6 @@ namespace alvivia
             largeAsteroid2Model = Game.Content.Load<Model>("models\\largeAsteroid2");
             largeAsteroid3Model = Game.Content.Load<Model>("models\\largeAsteroid3");
             jupiterModel = Game.Content.Load<Model>("models\\jupiter");
-            stealthModel = Game.Content.Load<Model>("models\\stealth");
             plane1Model = Game.Content.Load<Model>("models\\plane1");
             plane2Model = Game.Content.Load<Model>("models\\plane2");
             ResetEnemies();

@@ -27,8 +27,7 @@ namespace alvivia
         {
             // Rotate about the ship's own origin first, then move to the player's position;
             // reversing the order would swing it around the world origin.
-            Matrix world = (Matrix.CreateFromQuaternion(controller.playerRotation) * Matrix.CreateTranslation(controller.playerPosition));
-            return world;
+            return Matrix.CreateFromQuaternion(controller.playerRotation) * Matrix.CreateTranslation(controller.playerPosition);
         }
 
         public void DrawModel(Camera camera)

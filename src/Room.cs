@@ -26,7 +26,7 @@ namespace alvivia
 
 			// Quarter scale with no translation, applied after each bone transform so the room's
 			// parts keep their relative placement while shrinking about the origin.
-			Matrix scale = Matrix.CreateScale((float)(.25), (float)(.25), (float)(.25));
+			Matrix scale = Matrix.CreateScale(.25f, .25f, .25f);
             Matrix[] transforms = new Matrix[roomModel.Bones.Count];
             roomModel.CopyAbsoluteBoneTransformsTo(transforms);
             foreach (ModelMesh mesh in roomModel.Meshes)

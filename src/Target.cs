@@ -18,7 +18,7 @@ namespace alvivia
         public void DrawTarget(Camera camera)
         {
             // Fixed 1/200 scale; no translation is applied, so the model sits at the world origin.
-            Matrix scale = Matrix.CreateScale((float)(.005), (float)(.005), (float)(.005));
+            Matrix scale = Matrix.CreateScale(.005f, .005f, .005f);
             Matrix[] transforms = new Matrix[targetModel.Bones.Count];
             targetModel.CopyAbsoluteBoneTransformsTo(transforms);
             foreach (ModelMesh mesh in targetModel.Meshes)
