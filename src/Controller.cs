@@ -315,7 +315,7 @@ namespace alvivia
             float ymovement = 0;
             // At 1000 ms × 1.6 × turnSpeed, a 16 ms frame at 0.75 turns about 0.019 rad.
             // Left/right rolls about -Z; up/down pitches.
-            float thumbAmount = ((float)gameTime.ElapsedGameTime.TotalMilliseconds / 1000f) * 1.6f * turnSpeed;
+            float turnAmount = ((float)gameTime.ElapsedGameTime.TotalMilliseconds / 1000f) * 1.6f * turnSpeed;
     
             KeyboardState keyboardState = Keyboard.GetState();
 
@@ -325,22 +325,22 @@ namespace alvivia
             }
             if (keyboardState.IsKeyDown(Keys.Right))
             {
-                xmovement += thumbAmount;
+                xmovement += turnAmount;
             }
 
             if (keyboardState.IsKeyDown(Keys.Left))
             {
-                xmovement -= thumbAmount;
+                xmovement -= turnAmount;
             }
 
             if (keyboardState.IsKeyDown(Keys.Down))
             {
-                ymovement += thumbAmount;
+                ymovement += turnAmount;
             }
 
             if (keyboardState.IsKeyDown(Keys.Up))
             {
-                ymovement -= thumbAmount;
+                ymovement -= turnAmount;
             }
             Quaternion deltaRotation;
              
