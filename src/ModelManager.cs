@@ -527,16 +527,10 @@ namespace alvivia
                                     if (models[j].name != "")
                                     {
                                         ApplyPowerUp(models[j].name, gameTime, models[j].GetWorld());
-                                        models.RemoveAt(j);
-                                        if (tethers.Count > j) { tethers.RemoveAt(j); }
-                                        if (j > 0) { j--; }
                                     }
-                                    else
-                                    {
-                                        models.RemoveAt(j);
-                                        if (tethers.Count > j) { tethers.RemoveAt(j); }
-                                        if (j > 0) { j--; }
-                                    }
+                                    models.RemoveAt(j);
+                                    if (tethers.Count > j) { tethers.RemoveAt(j); }
+                                    if (j > 0) { j--; }
                                     if (shots.Count > 0)
                                     {
                                         shots.RemoveAt(i);
